@@ -324,7 +324,7 @@ public class GameController : MonoBehaviour {
 		}
 
 		if ((int)car.gameObject.transform.position.z > lastZposition) {
-			lastZposition = (int)(car.gameObject.transform.position.z) + 1;
+			lastZposition = (int)(car.gameObject.transform.position.z);
 			AddScore (1, "DISTANCE");
 		}
 		if (car.currentSpeed < 15) {

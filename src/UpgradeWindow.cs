@@ -33,6 +33,8 @@ public class UpgradeWindow : MonoBehaviour {
 	
 	void RefreshWindow()
 	{		
+		// 0 marks an empty query result. ChangeItem checks for it to wrap around the list.
+		currentId=0;
 		while(db.windowReader.Read())
 		{
 			//Item Info
