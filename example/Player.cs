@@ -163,8 +163,9 @@ public static class Player {
 
 		Obstacle roadblock = Solid<Obstacle> ("Roadblock", "Obstacle", 20);
 		roadblock.damage = 10;
-		roadblock.gameObject.AddComponent<DestroyBy> ().byCameraPosition = true;
-		roadblock.GetComponent<DestroyBy> ().cameraPositionOffset = 10;
+		DestroyBy passed = roadblock.gameObject.AddComponent<DestroyBy> ();
+		passed.byCameraPosition = true;
+		passed.cameraPositionOffset = 10;
 		Obstacle barrel = Solid<Obstacle> ("Barrel", "Obstacle", 1000);
 		barrel.damage = 20;
 		barrel.explode = true;

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 // The engine's player for this game: boots the menu, then runs one command a line until input ends.
 Player.Start ();
