@@ -123,6 +123,10 @@ public class GameController : MonoBehaviour {
 	public void TakeDamage (float damage) {
 		if (armor > 0) {
 			armor = armor - damage;
+			if (armor < 0) {
+				TakeDamage (-armor);
+				armor = 0;
+			}
 			armorLine.localScale = new Vector3 (armor / 70, armorLine.localScale.y, armorLine.localScale.z);
 		} else {
 			armorLineObj.SetActive (false);
@@ -190,7 +194,7 @@ public class GameController : MonoBehaviour {
 				if (highspeed) {
 					tmpScoreMark.GetComponent<TextMesh> ().color = new Color (bonusColor.r, bonusColor.g, bonusColor.b, 3);
 					tmpScoreMark.GetComponent<TextMesh> ().fontSize = 32;
-					scoreMarker.GetComponent<TextEffects> ().startAlpha = 2;
+					tmpScoreMark.GetComponent<TextEffects> ().startAlpha = 2;
 				}
 			}
 			if (scoreMode == "NEAR MISS LEFT") {
@@ -206,7 +210,7 @@ public class GameController : MonoBehaviour {
 				if (highspeed) {
 					tmpScoreMark.GetComponent<TextMesh> ().color = new Color (bonusColor.r, bonusColor.g, bonusColor.b, 1);
 					tmpScoreMark.GetComponent<TextMesh> ().fontSize = 32;
-					scoreMarker.GetComponent<TextEffects> ().startAlpha = 2;
+					tmpScoreMark.GetComponent<TextEffects> ().startAlpha = 2;
 				}
 			}
 		}
@@ -248,17 +252,17 @@ public class GameController : MonoBehaviour {
 				long temp = Convert.ToInt64(PlayerPrefs.GetString("sysString"));
 				System.DateTime oldDate = System.DateTime.FromBinary(temp);
 				System.TimeSpan difference = oldDate - System.DateTime.Now;
-				if (difference.TotalSeconds > 60) {
-					if (difference.TotalSeconds < 90) {
+				if (difference.TotalSeconds > 120) {
+					if (difference.TotalSeconds < 180) {
 						timeToNextReward.text = "3 minutes";
 					}
 				}
-				if (difference.TotalSeconds > 30) {
-					if (difference.TotalSeconds < 60) {
+				if (difference.TotalSeconds > 60) {
+					if (difference.TotalSeconds < 120) {
 						timeToNextReward.text = "2 minutes";
 					}
 				}
-				if (difference.TotalSeconds < 30) {
+				if (difference.TotalSeconds < 60) {
 					if (difference.TotalSeconds > 0) {
 						timeToNextReward.text = "1 minute";
 					}
@@ -319,7 +323,7 @@ public class GameController : MonoBehaviour {
 
 		if (Time.time - lastCarOffGroundTime > 0.6f && jumpScore > 100) {
 			Notification ("JUMP +" + jumpScore * bonusMultiplier * 5);
-			AddScore (jumpScore * bonusMultiplier * 5, "");
+			AddScore (jumpScore * 5, "");
 			jumpScore = 0;
 		}
 
@@ -330,6 +334,7 @@ public class GameController : MonoBehaviour {
 		if (car.currentSpeed < 15) {
 			SlowSpeed ();
 		} else {
+			slowSpeedDamage = 0;
 			foreach (GameObject gasObj in toxicGas) {
 				if (gasObj.GetComponent<MeshRenderer>().material.GetColor ("_TintColor").a > 0) {
 					gasObj.GetComponent<MeshRenderer>().material.SetColor ("_TintColor", new Color (gasObj.GetComponent<MeshRenderer>().material.GetColor ("_TintColor").r, gasObj.GetComponent<MeshRenderer>().material.GetColor ("_TintColor").g, gasObj.GetComponent<MeshRenderer>().material.GetColor ("_TintColor").b, gasObj.GetComponent<MeshRenderer>().material.GetColor ("_TintColor").a - Time.deltaTime * 0.3f));

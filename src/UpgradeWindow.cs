@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -22,9 +23,10 @@ public class UpgradeWindow : MonoBehaviour {
 	int currentLv;
 	/// <summary>
 	/// Cost of the next level, read from column "Cost" plus level plus one. CurrentLevel 2 reads
-	/// Cost3, so that column must exist.
+	/// Cost3. The highest level has no such column, and maxLevel is set instead.
 	/// </summary>
 	int nextCost;
+	bool maxLevel;
 		
 	public void LoadWindow(){
 		db.windowReader = db.BasicQuery ("SELECT * FROM Upgrade ORDER BY ID ASC LIMIT 1");
@@ -40,12 +42,13 @@ public class UpgradeWindow : MonoBehaviour {
 			//Item Info
 			currentId=int.Parse(db.windowReader["ID"]+"");
 			currentLv=int.Parse(db.windowReader["CurrentLevel"]+"");
-			nextCost=int.Parse(db.windowReader["Cost"+(currentLv+1)]+"");
+			maxLevel=!Enumerable.Range(0,db.windowReader.FieldCount).Select(db.windowReader.GetName).Contains("Cost"+(currentLv+1));
+			nextCost=maxLevel ? 0 : int.Parse(db.windowReader["Cost"+(currentLv+1)]+"");
 			//--------------
 			upgradeName.text = db.windowReader ["Name"] + "";
-			cLevelProperty.text = db.windowReader ["LevelProperty"] + " "+db.windowReader ["Name"];
-			nLevelProperty.text = db.windowReader ["LevelProperty"+(currentLv+1)] + " "+db.windowReader ["Name"];
-			nLevelCost.text=db.windowReader ["Cost"+(currentLv+1)] + "$";
+			cLevelProperty.text = db.windowReader ["LevelProperty"+(currentLv>0 ? currentLv+"" : "")] + " "+db.windowReader ["Name"];
+			nLevelProperty.text = maxLevel ? "" : db.windowReader ["LevelProperty"+(currentLv+1)] + " "+db.windowReader ["Name"];
+			nLevelCost.text = maxLevel ? "" : db.windowReader ["Cost"+(currentLv+1)] + "$";
 			
 			//--------------
 			//Load Window Sprite			
@@ -76,7 +79,11 @@ public class UpgradeWindow : MonoBehaviour {
 	
 	public void PressUpgrade()
 	{
-		// The two checks are complementary, so exactly one dialog is prepared.
+		// Nothing is left to buy at the highest level. Otherwise the two checks are complementary,
+		// so exactly one dialog is prepared.
+		if (maxLevel) {
+			return;
+		}
 		if ((PlayerPrefs.GetInt("wallet"))>=nextCost)
 		{	
 			dBox.title.text="Confirm purchase";

@@ -66,9 +66,14 @@ public class GameTests : SceneTest {
 		Assert.True (Get<MeshRenderer> ("ToxicGas1").material.GetColor ("_TintColor").a > 0);
 		Assert.InRange (game.health, 1, 99);
 
+		float firstDamage = 100 - game.health;
+
 		Run ("speed 20", "frames 90");
 		Assert.False (Active ("ToxicGas1") || Active ("CameraBG"));
-		Run ("speed 0", "frames 150");
+		// The first slowdown also had the frame that started the scene.
+		Run ("speed 0", "frames 21");
+		Assert.Equal (firstDamage, 100 - firstDamage - game.health, 3);
+		Run ("frames 150");
 		Assert.True (game.gameOver);
 		Assert.True (Active ("GameOverUI"));
 	}
@@ -81,9 +86,9 @@ public class GameTests : SceneTest {
 		Assert.Equal (15, game.armor);
 		Assert.Equal (15 / 70f, game.armorLine.localScale.x);
 		Run ("click GameController TakeDamage 20", "click GameController TakeDamage 30");
-		Assert.Equal (70, game.health);
+		Assert.Equal (65, game.health);
 		Assert.False (Active ("ArmorBar"));
-		Assert.Equal (0.7f, game.damageLine.localScale.x, 3);
+		Assert.Equal (0.65f, game.damageLine.localScale.x, 3);
 		Run ("click GameController TakeDamage 70");
 		Assert.True (game.gameOver);
 		Assert.Equal (0, game.damageLine.localScale.x);
@@ -132,6 +137,11 @@ public class GameTests : SceneTest {
 		Run ("frames 31");
 		Assert.Equal ("KILL COMBO +300", Text ("Notification"));
 		Assert.Equal (1580, game.score);
+
+		game.bonusMultiplier = 2;
+		Run ("click GameController AddScore 30 JUMP", "frames 10");
+		Assert.Equal ("JUMP +1500", Text ("Notification"));
+		Assert.Equal (1580 + 60 + 1500, game.score);
 	}
 
 	[Fact]
@@ -157,7 +167,7 @@ public class GameTests : SceneTest {
 		PlayerPrefs.SetString ("sysString", DateTime.Now.AddSeconds (45).ToBinary () + "");
 		Game ();
 		Run ("click GameController TakeDamage 100");
-		Assert.Equal ("2 minutes", Text ("TimeToNextReward"));
+		Assert.Equal ("1 minute", Text ("TimeToNextReward"));
 		Assert.False (Active ("RewardButton"));
 		Assert.Equal (2001, Wallet);
 	}

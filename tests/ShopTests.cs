@@ -108,6 +108,7 @@ public class ShopTests : SceneTest {
 		Run ("click DialogBox YesButton");
 		Assert.Equal (1700, Wallet);
 		Assert.Equal ("1700$", Text ("UpgradeWallet"));
+		Assert.Equal ("+10 Armor", Text ("CurrentLevel"));
 		Assert.Equal ("+20 Armor", Text ("NextLevel"));
 		Assert.Equal ("600$", Text ("NextLevelCost"));
 
@@ -120,5 +121,15 @@ public class ShopTests : SceneTest {
 		Run ("click DialogBox OkButton");
 		Assert.Equal (100, Wallet);
 		Assert.Equal ("600$", Text ("NextLevelCost"));
+
+		PlayerPrefs.SetInt ("wallet", 2000);
+		Run ("click UpgradeWindow PressUpgrade", "click DialogBox YesButton", "click UpgradeWindow PressUpgrade", "click DialogBox YesButton");
+		Assert.Equal (200, Wallet);
+		Restart ();
+		OpenUpgrades ();
+		Assert.Equal ("+30 Armor", Text ("CurrentLevel"));
+		Assert.Equal ("", Text ("NextLevelCost"));
+		Run ("click UpgradeWindow PressUpgrade");
+		Assert.False (Active ("DialogBox"));
 	}
 }
