@@ -63,12 +63,12 @@ public class GameController : MonoBehaviour {
 	private int totalNearMiss;
 	private int totalKill;
 
-	private bool reach0m;
-	private bool reach1m;
-	private bool reach2m;
-	private bool reach3m;
-	private bool reach4m;
-	private bool reach5m;
+	private bool reach500m;
+	private bool reach1000m;
+	private bool reach2000m;
+	private bool reach3000m;
+	private bool reach4000m;
+	private bool reach5000m;
 
 	public bool highspeed;
 	public float lastCarOffGroundTime;
@@ -380,46 +380,46 @@ public class GameController : MonoBehaviour {
 				highspeed = false;
 			}
 		}
-		if (!reach0m) {
+		if (!reach500m) {
 			if (car.gameObject.transform.position.z > 500) {
 				score = score + 500;
 				Notification ("500M TRAVELED +500");
-				reach0m = true;
+				reach500m = true;
 			}
 		}
-		if (!reach1m) {
+		if (!reach1000m) {
 			if (car.gameObject.transform.position.z > 1000) {
 				score = score + 1000;
 				Notification ("1000M TRAVELED +1000");
-				reach1m = true;
+				reach1000m = true;
 			}
 		}
-		if (!reach2m) {
+		if (!reach2000m) {
 			if (car.gameObject.transform.position.z > 2000) {
 				score = score + 2000;
 				Notification ("2000M TRAVELED +2000");
-				reach2m = true;
+				reach2000m = true;
 			}
 		}
-		if (!reach3m) {
+		if (!reach3000m) {
 			if (car.gameObject.transform.position.z > 3000) {
 				score = score + 3000;
 				Notification ("3000M TRAVELED +3000");
-				reach3m = true;
+				reach3000m = true;
 			}
 		}
-		if (!reach4m) {
+		if (!reach4000m) {
 			if (car.gameObject.transform.position.z > 4000) {
 				score = score + 4000;
 				Notification ("4000M TRAVELED +4000");
-				reach4m = true;
+				reach4000m = true;
 			}
 		}
-		if (!reach5m) {
+		if (!reach5000m) {
 			if (car.gameObject.transform.position.z > 5000) {
 				score = score + 5000;
 				Notification ("5000M TRAVELED +5000");
-				reach5m = true;
+				reach5000m = true;
 			}
 		}
 
