@@ -77,8 +77,8 @@ public class GameController : MonoBehaviour {
 	public float cashToEarn;
 
 	void LoadCar () {
-		GameObject gameobject = Resources.Load ("Prefab/Gameplay/Car/" + PlayerPrefs.GetInt ("currentCarID"), typeof(GameObject)) as GameObject;
-		GameObject tmpCar = Instantiate (gameobject, Vector3.zero + this.transform.up * 0.2f + -this.transform.forward * 45, Quaternion.identity) as GameObject;
+		GameObject carPrefab = Resources.Load ("Prefab/Gameplay/Car/" + PlayerPrefs.GetInt ("currentCarID"), typeof(GameObject)) as GameObject;
+		GameObject tmpCar = Instantiate (carPrefab, Vector3.zero + this.transform.up * 0.2f + -this.transform.forward * 45, Quaternion.identity) as GameObject;
 		car = tmpCar.GetComponent<Car> ();
 		health = car.health;
 		startHealth = health;

@@ -174,8 +174,8 @@ public class MenuController : MonoBehaviour
 
         while (db.windowReader.Read())
         {
-            GameObject vc = Resources.Load("Prefab/Car/" + int.Parse(db.windowReader["ID"] + ""), typeof(GameObject)) as GameObject;
-            GameObject obj = Instantiate(vc, prefabPoint.transform.position, prefabPoint.transform.rotation) as GameObject;
+            GameObject carPrefab = Resources.Load("Prefab/Car/" + int.Parse(db.windowReader["ID"] + ""), typeof(GameObject)) as GameObject;
+            GameObject obj = Instantiate(carPrefab, prefabPoint.transform.position, prefabPoint.transform.rotation) as GameObject;
             obj.name = db.windowReader["Name"] + "";
             obj.transform.localScale =  obj.transform.localScale * 0.6f;
 
