@@ -347,7 +347,7 @@ public class GameController : MonoBehaviour {
 			if (bgColorAlpha > 0) {
 				cameraBGcolor.GetComponent<MeshRenderer> ().material.color = new Color (cameraBGcolor.GetComponent<MeshRenderer> ().material.color.r, cameraBGcolor.GetComponent<MeshRenderer> ().material.color.g, cameraBGcolor.GetComponent<MeshRenderer> ().material.color.b, bgColorAlpha);
 				if (bgColorAlpha < 0.5f) {
-					if (cardManager && !cardManager.GetComponent<Animation> ().isPlaying && cardManager) {
+					if (cardManager && !cardManager.GetComponent<Animation> ().isPlaying) {
 						cardManager.GetComponent<Animation> ().Play ("OutCards");
 					}
 				}
