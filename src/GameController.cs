@@ -249,9 +249,8 @@ public class GameController : MonoBehaviour {
 				rewardButtonObject.SetActive (false);
 				lookSupplyObject.SetActive (true);
 				timeToNextReward.gameObject.SetActive (true);
-				long temp = Convert.ToInt64(PlayerPrefs.GetString("sysString"));
-				System.DateTime oldDate = System.DateTime.FromBinary(temp);
-				System.TimeSpan difference = oldDate - System.DateTime.Now;
+				System.DateTime nextRewardTime = System.DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("sysString")));
+				System.TimeSpan difference = nextRewardTime - System.DateTime.Now;
 				if (difference.TotalSeconds > 120) {
 					if (difference.TotalSeconds < 180) {
 						timeToNextReward.text = "3 minutes";

@@ -131,12 +131,11 @@ public class MenuController : MonoBehaviour
 
 
         // On first run this is set earlier in Start, before it is read here.
-        var lastReward = System.Convert.ToInt64(PlayerPrefs.GetString("sysString"));
-        var actualDate = System.DateTime.FromBinary(lastReward);
+        var nextRewardTime = System.DateTime.FromBinary(System.Convert.ToInt64(PlayerPrefs.GetString("sysString")));
 
         // The reward is open once the stored time is less than one second in the future. If it is
         // 30 seconds ahead, the wait UI shows instead.
-        if ((actualDate - System.DateTime.Now).TotalSeconds < 1)
+        if ((nextRewardTime - System.DateTime.Now).TotalSeconds < 1)
         {
             rewardButtonObject.SetActive(true);
             lookSupplyObject.SetActive(false);
