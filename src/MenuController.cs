@@ -38,12 +38,7 @@ public class MenuController : MonoBehaviour
     public GameObject loginButton;
     public GameObject rankingButton;
 
-    long ltC; // current time on ticks
-    DateTime dtFromHex;
-
-
     //This funcion logs in my user
-    private static Action<bool> hz;
     public void LoginButton()
     {
             // The callback sets the cloud and ranking buttons to match the sign-in result, and
