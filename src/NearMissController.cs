@@ -9,7 +9,7 @@ public class NearMissController : MonoBehaviour {
 	public Transform nearMissParent;
 
 	private Car car = null;
-	private int i;
+	private int attachCount;
 	private GameController gameController = null;
 	// Use this for initialization
 	void Start () {
@@ -26,7 +26,7 @@ public class NearMissController : MonoBehaviour {
 			gameController = GameObject.FindGameObjectWithTag ("GameController").GetComponent<GameController> ();
 		}
 
-		if (car && i == 0) {
+		if (car && attachCount == 0) {
 			this.transform.localScale = GameObject.FindGameObjectWithTag ("Player").GetComponent<Car> ().nearMissColliderScale;
 			if (side == "RIGHT") {
 				this.transform.parent = GameObject.FindGameObjectWithTag ("Player").GetComponent<Car> ().rightNearMissAnchor.transform;
@@ -35,7 +35,7 @@ public class NearMissController : MonoBehaviour {
 				this.transform.parent = GameObject.FindGameObjectWithTag ("Player").GetComponent<Car> ().leftNearMissAnchor.transform;
 			}
 			this.transform.localPosition = Vector3.zero;
-			i = i + 1;
+			attachCount = attachCount + 1;
 		}
 	}
 
